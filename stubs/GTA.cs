@@ -69,7 +69,7 @@ namespace GTA
 	}
 
 	public enum VehicleColor { MetallicBlack, MetallicRed, Blue, BrushedBlackSteel }
-	public enum VehicleWheelType { Sport, Muscle, Lowrider, SUV, Offroad, Tuner, HighEnd }
+	public enum VehicleWheelType { Sport, Tuner }
 	public enum VehicleNeonLight { Left, Right, Front, Back }
 	public enum VehicleMod
 	{
