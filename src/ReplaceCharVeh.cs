@@ -192,8 +192,8 @@ public class ReplaceCharVeh : Script
 			Vehicle[] nearbyVeh = World.GetNearbyVehicles(Game.Player.Character, 250.0f);
 			foreach (Vehicle veh in nearbyVeh)
 			{
-				// Move any nearby bugged vehicles away
-				if (veh.Model == -1008861746)
+				// Move any nearby bugged vehicles away once their character's copy is saved
+				if (veh.Model == -1008861746 && File.Exists("Micheal.veh"))
 				{
 					needToSpawnM = true;
 					mVehiclePos = veh.Position;
@@ -205,7 +205,7 @@ public class ReplaceCharVeh : Script
 					spawnedM = true;
 				}
 				
-				if(veh.Model == 736902334)
+				if(veh.Model == 736902334 && File.Exists("Franklin.veh"))
 				{
 					needToSpawnF = true;
 					fVehiclePos = veh.Position;
@@ -214,7 +214,7 @@ public class ReplaceCharVeh : Script
 					spawnedF = true;
 				}
 				
-				if (veh.Model == -1435919434)
+				if (veh.Model == -1435919434 && File.Exists("Trevor.veh"))
 				{
 					needToSpawnT = true;
 					tVehiclePos = veh.Position;

@@ -79,8 +79,14 @@ public class ReplaceCharVehTests
 	[Fact]
 	public void TickReplacesTheStandardVehicleWithTheSavedCopy()
 	{
+		// With nothing saved yet, the standard vehicle stays where it is
+		Vehicle standard = World.CreateVehicle(new Model(736902334), new Vector3(1100, 1000, 0), 0);
+		script.RaiseTick();
+		script.RaiseTick();
+		Assert.Equal(new Vector3(1100, 1000, 0), standard.Position);
+		Assert.Single(World.Vehicles);
+
 		SaveTunedCar();
-		Vehicle standard = World.CreateVehicle(new Model(736902334), new Vector3(), 0);
 		Vehicle copy = ReplaceStandardVehicle(standard);
 
 		Assert.Equal(1234, copy.Model.Hash);
