@@ -68,7 +68,7 @@ public class ReplaceCharVeh : Script
 				
 				// Get current vehicle
 				Vehicle veh = Game.Player.Character.CurrentVehicle;
-				Model mod = veh.Model;
+				Model model = veh.Model;
 				
 				// Declare variables
 				VehicleColor pColor = VehicleColor.BrushedBlackSteel;
@@ -125,7 +125,7 @@ public class ReplaceCharVeh : Script
 
 				// Save vehicle
 				File.WriteAllText(currentPlayer + ".veh",
-					mod.Hash + "," +						//i = 0
+					model.Hash + "," +						//i = 0
 					(int)pColor + "," +						//i = 1
 					(int)sColor + "," +						//i = 2
 					pcColor.ToArgb() + "," +				//i = 3
