@@ -258,7 +258,7 @@ public class ReplaceCharVeh : Script
 	{
 		string data = File.ReadAllText(playerName + ".veh");
 		// A line written by the key handler splits into 32 values, indices 0 to 31.
-		string[] values = data.Split(new char[]{ (',') });
+		string[] values = data.Split(',');
 		int n = values.Length;
 
 		int i = 0;
