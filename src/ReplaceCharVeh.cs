@@ -9,11 +9,11 @@ using GTA.Native;
 public class ReplaceCharVeh : Script
 {		
 	// Declare class variables
-	Vector3 mVehiclePos;
 	/// <summary>
 	/// Last position and heading of each character's standard vehicle, kept until its copy is
 	/// spawned.
 	/// </summary>
+	Vector3 mVehiclePos;
 	Vector3 fVehiclePos;
 	Vector3 tVehiclePos;
 	float mVehicleHead;
@@ -28,7 +28,7 @@ public class ReplaceCharVeh : Script
 	Vehicle currentVehF = null;
 	Vehicle currentVehT = null;
 	/// <summary>
-	/// Set to true but never read by the code shown.
+	/// Set to true but never read.
 	/// </summary>
 	bool needToEnter = false; 
 	bool needToSpawnM = false; 
